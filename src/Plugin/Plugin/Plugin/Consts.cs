@@ -1,3 +1,5 @@
+using System;
+
 namespace Plugin
 {
     /// <summary>
@@ -7,10 +9,10 @@ namespace Plugin
     {
         public const int PluginLicenseModuleId = 21016318;
 
-        public const string SentryDsn = "<SENTRY_DSN>";
+        public static string SentryDsn => Environment.GetEnvironmentVariable("SENTRY_DSN") ?? "<SENTRY_DSN>";
 
         // https://github.com/serilog-contrib/serilog-sinks-http
-        public const string ElkUrl = "https://elk.example";
+        public static string ElkUrl => Environment.GetEnvironmentVariable("ELK_URL") ?? "https://elk.example";
 
         public const string ReleaseVersion = "0.1.21";
         public const string ReleaseType = "dev";
