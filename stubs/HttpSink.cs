@@ -25,9 +25,10 @@ namespace Serilog
         public Task EmitBatchAsync(IReadOnlyCollection<LogEvent> batch)
         {
             var json = new StringWriter();
+            var formatter = new JsonFormatter(",", true);
             foreach (var logEvent in batch)
             {
-                new JsonFormatter(",", true).Format(logEvent, json);
+                formatter.Format(logEvent, json);
             }
             using (var client = new WebClient())
             {
